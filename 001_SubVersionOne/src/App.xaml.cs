@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SubVersionOne
+{
+    public partial class App : Application
+    {
+    }
+}
