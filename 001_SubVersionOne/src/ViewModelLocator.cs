@@ -3,7 +3,7 @@ namespace SubVersionOne
   using GalaSoft.MvvmLight;
   using GalaSoft.MvvmLight.Ioc;
 
-  using Microsoft.Practices.ServiceLocation;
+  using CommonServiceLocator;
   using System;
   using SubVersionOne.ViewModel;
 

@@ -49,6 +49,8 @@ namespace SubversionOne.Tests
             
 
             // execute the tests
+            // NUnit's asserts need the execution context that a test runner would set up.
+            new NUnit.Framework.Internal.TestExecutionContext().EstablishExecutionEnvironment();
             var asm = typeof( Program ).Assembly;
             // Only types marked TestFixture and methods marked Test are run; setup attributes are
             // not honoured, and an exception from any test ends the whole run.

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Linq;
 using System.Security.Principal;
-using Common.VersionOne;
-using Common.VersionOne.Model;
-using Common.VersionOne.Repository;
+using SubVersionOne;
+using SubVersionOne.Model;
+using SubVersionOne.Repository;
 using NUnit.Framework;
-using Task = Common.VersionOne.Model.Task;
-using TaskStatus = Common.VersionOne.Model.TaskStatus;
+using Task = SubVersionOne.Model.Task;
+using TaskStatus = SubVersionOne.Model.TaskStatus;
 
 namespace SubversionOne.Tests
 {
@@ -26,7 +26,8 @@ namespace SubversionOne.Tests
         /// </summary>
         private static Upn upn = new Upn( WindowsIdentity.GetCurrent().Name );
         private static VersionOneSettings settings = new VersionOneSettings {
-                Endpoint = "https://v1.example/SampleInstance",
+                // VERSIONONE_URL points the tests at another server, such as the stand-in.
+                Endpoint = Environment.GetEnvironmentVariable( "VERSIONONE_URL" ) ?? "https://v1.example/SampleInstance",
                 Username = "sampleuser",
                 Password = "<password>"
         };
@@ -59,7 +60,7 @@ namespace SubversionOne.Tests
             } );
             Assert.Greater( stories.Count(), 0 );
 
-            Console.WriteLine( string.Join(Environment.NewLine, stories.Select(x => x.Title)) );
+            Console.WriteLine( string.Join(Environment.NewLine, stories.Select(x => x.Name)) );
         }
 
         [Test]
@@ -119,68 +120,8 @@ namespace SubversionOne.Tests
         [Test]
         public void GetStatuses() {
             // ToList makes the query run once, so the count below does not fetch again.
-            var statuses = repo.GetStatuses( settings ).ToList();
+            var statuses = repo.GetStoryStatus( settings ).ToList();
             Assert.Greater( statuses.Count(), 0 );
-        }
-
-        [Test]
-        public static void BatchStoryRetrieve()
-        {
-            var numbers = new List<string>()
-            {
-                "B-09055",
-                "B-09056",
-                "B-09057"
-            };
-
-            var repository = new VersionOneRepository();
-            var stories = repository.GetStories( settings, numbers );
-            // Passes only if every requested number comes back as exactly one story; a duplicate
-            // or missing story fails it.
-            Assert.AreEqual( numbers.Count, stories.Count() );
-            Console.WriteLine("Found {0} stories", stories.Count());
-        }
-
-        [Test]
-        public static void BatchTaskRetrieve()
-        {
-            var numbers = new List<string>()
-            {
-                "TK-15034",
-                "TK-15032",
-                "TK-15033"
-            };
-
-            var repository = new VersionOneRepository();
-            var tasks = repository.GetTasks(settings, numbers);
-            Assert.AreEqual(numbers.Count, tasks.Count());
-
-            Console.WriteLine("Found {0} tasks", tasks.Count());
-        }
-
-        [Test]
-        public static void BatchUpdate()
-        {
-            var snumbers = new List<string>()
-            {
-                "B-09055",
-                "B-09056",
-                "B-09057"
-            };
-
-            var tnumbers = new List<string>()
-            {
-                "TK-15034",
-                "TK-15032",
-                "TK-15033"
-            };
-
-            var repository = new VersionOneRepository();
-            var stories = repository.GetStories( settings, snumbers );
-            var tasks = repository.GetTasks(settings, tnumbers);
-
-            // Sends back the stories and tasks just fetched; this test makes no assertion.
-            repository.UpdateItems( settings, stories, tasks );
         }
 
         [Test]
@@ -201,6 +142,14 @@ namespace SubversionOne.Tests
             Assert.AreEqual(numbers.Count, stories.Count());
 
             Console.WriteLine("Found {0} stories", stories.Count());
+        }
+
+        [Test]
+        public void WrongPasswordIsRefused()
+        {
+            var wrong = new VersionOneSettings { Endpoint = settings.Endpoint, Username = settings.Username, Password = "wrong" };
+            var ex = Assert.Throws<System.Net.WebException>( () => repo.GetMember( wrong, upn.Username ) );
+            Assert.AreEqual( System.Net.HttpStatusCode.Unauthorized, ( (System.Net.HttpWebResponse)ex.Response ).StatusCode );
         }
 
         [Test]

@@ -3,7 +3,7 @@ namespace SubVersionOne.ViewModel
   using GalaSoft.MvvmLight;
   using GalaSoft.MvvmLight.Ioc;
 
-  using Microsoft.Practices.ServiceLocation;
+  using CommonServiceLocator;
 
   using SubVersionOne.ViewModel;
 

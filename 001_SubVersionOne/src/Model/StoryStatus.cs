@@ -1,0 +1,7 @@
+namespace SubVersionOne.Model
+{
+    public class StoryStatus : V1Model
+    {
+        public string Name { get; set; }
+    }
+}
