@@ -38,6 +38,7 @@ namespace SubVersionOne
             var s = message;
             if (parameters != null && parameters.Any())
                 s = string.Format(message, parameters);
+            Write(s);
         }
 
         private static void Write(string message)

@@ -94,11 +94,12 @@ namespace SubVersionOne
         }
 
         /// <summary>
-        /// Saves the shared settings instance from ViewModelLocator, not a passed-in model.
+        /// Saves MainStatic.Settings, the instance that the settings panel edits and that the fetch
+        /// and the message read.
         /// </summary>
         public static void SaveSettings()
         {
-            var json = JsonConvert.SerializeObject(ViewModelLocator.SettingsStatic);
+            var json = JsonConvert.SerializeObject(ViewModelLocator.MainStatic.Settings);
             File.WriteAllText(ConfigurationFile, json);
         }
 

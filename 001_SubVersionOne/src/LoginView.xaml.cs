@@ -41,7 +41,8 @@ namespace SubVersionOne
 
         private void Cancel_Click_1(object sender, RoutedEventArgs e)
         {
-            
+            // FormHost closes the dialog with Cancel.
+            GalaSoft.MvvmLight.Messaging.Messenger.Default.Send(new CloseDialogMessage("Cancel"));
         }
     }
 }

@@ -26,7 +26,8 @@ namespace SubVersionOne
       // get the finished list through the task.
       return System.Threading.Tasks.Task.Run(() =>
       {
-        VersionOneCredentials password = PasswordManager.GetPassword();
+        // The stored login, or else the one typed on the login panel.
+        VersionOneCredentials password = PasswordManager.GetPassword() ?? ViewModelLocator.MainStatic.Credentials;
         Upn upn = new Upn(WindowsIdentity.GetCurrent().Name);
         VersionOneSettings versionOneSettings = new VersionOneSettings()
         {
@@ -34,7 +35,7 @@ namespace SubVersionOne
           Username = password.UserName,
           Password = password.Password
         };
-        // The stored login authenticates, but stories are matched against the Windows username,
+        // That login authenticates, but stories are matched against the Windows username,
         // and only those with status "ACTV" are fetched.
         IEnumerable<SubVersionOne.Model.Story> stories = VersionOneProxy.repo.GetStories(versionOneSettings, new SubVersionOne.Model.StoryFilter()
         {
@@ -71,7 +72,8 @@ namespace SubVersionOne
               selectableItemViewModel.Children.Add(new SelectableItemViewModel()
               {
                 ID = task.Number,
-                Name = task.Name
+                Name = task.Name,
+                ParentID = story.Number
               });
             }
           }

@@ -63,7 +63,7 @@ namespace SubVersionOne
 
     /// <summary>
     /// This is not the object behind MainStatic.Settings, which MainViewModel loads from local
-    /// storage. The fetch and message code read only that one.
+    /// storage. The settings panel, SaveSettings, the fetch and the message use only that one.
     /// </summary>
     private static SettingsViewModel _SettingsViewModel;
 
