@@ -6,10 +6,10 @@ cd "$(dirname "$0")"
 port=${VERSIONONE_PORT:-18123}
 dotnet build SubVersionOne.sln -c Release -v q -nologo
 
-mono stubs/VersionOneServer/bin/Release/net48/VersionOneServer.exe "$port" &
-server=$!
 # The plug-in's log, cache, settings and password file go to a folder of this run's own.
 export XDG_DATA_HOME=$(mktemp -d)
+mono stubs/VersionOneServer/bin/Release/net48/VersionOneServer.exe "$port" &
+server=$!
 trap 'kill $server; rm -rf "$XDG_DATA_HOME"' EXIT
 for i in $(seq 50); do (: < "/dev/tcp/127.0.0.1/$port") 2>/dev/null && break; sleep 0.2; done
 

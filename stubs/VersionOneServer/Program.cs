@@ -82,7 +82,9 @@ namespace VersionOneServer
             if (authorization == null || !authorization.StartsWith("Basic "))
                 return null;
             var pair = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6))).Split(new[] { ':' }, 2);
-            return assets.Values.FirstOrDefault(a => Type(a) == "Member" && pair.Length == 2
+            if (pair.Length != 2)
+                return null;
+            return assets.Values.FirstOrDefault(a => Type(a) == "Member"
                 && (string)a["Username"] == pair[0] && (string)a["Password"] == pair[1]);
         }
 
