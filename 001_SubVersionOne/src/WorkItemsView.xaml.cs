@@ -63,12 +63,13 @@ namespace SubVersionOne
         }
 
         /// <summary>
-        /// Without stored credentials nothing is queried and the sign-in panel is shown again.
+        /// Without stored or typed credentials nothing is queried and the sign-in panel is shown
+        /// again.
         /// </summary>
         void GetUserStories()
         {
             var credentials = PasswordManager.GetPassword();
-            if (credentials != null)
+            if (credentials != null || ViewModelLocator.MainStatic.Credentials.Password != null)
             {
                 // update controls
                 ViewModelLocator.MainStatic.IsBusy = true;
@@ -122,12 +123,18 @@ namespace SubVersionOne
         }
 
         /// <summary>
-        /// OK and Cancel share this handler, so both close the dialog the same way.
+        /// OK closes the dialog with the ticked items.
         /// </summary>
         void Button_Click_1(object sender, RoutedEventArgs e)
         {
             EventLogger.Info("clicked ok button");
             ViewModelLocator.MainStatic.CloseDialog();
+        }
+
+        void Button_Click_5(object sender, RoutedEventArgs e)
+        {
+            // FormHost closes the dialog with Cancel.
+            Messenger.Default.Send(new CloseDialogMessage("Cancel"));
         }
 
         void Button_Click_2(object sender, RoutedEventArgs e)
@@ -144,6 +151,7 @@ namespace SubVersionOne
         {
             PasswordManager.Clear();
             ViewModelLocator.MainStatic.Credentials = new VersionOneCredentials();
+            loginView.DataContext = ViewModelLocator.MainStatic.Credentials;
             ToggleControlView(ViewType.Login);
         }
 
