@@ -64,6 +64,8 @@ namespace SubversionOne.Tests
                     method.Invoke( fixture, null );
                 }
             }
+            // Mono's own shutdown, after Main returns, at times aborts on a thread-pool thread.
+            Environment.Exit( 0 );
         }
     }
 }
