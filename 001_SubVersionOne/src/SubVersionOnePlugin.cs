@@ -30,16 +30,17 @@ namespace SubVersionOne
             // Logging is set up on every call, because the dialog can be opened more than once per
             // session.
             EventLogger.Init();
-            // Stays empty unless the dialog closes with OK, so cancelling yields an empty message.
-            string returnString= "";
+            // Cancelling keeps the message typed so far; OK adds the ticked items after it.
+            string returnString= originalMessage;
             //calls Host
             EventLogger.Info( "Init Host" );
             FormHost host = new FormHost();
             DialogResult result = host.ShowDialog();
             if( result == DialogResult.OK )
             {
-                returnString = host.Message;
+                returnString = string.IsNullOrEmpty( originalMessage ) ? host.Message : originalMessage + Environment.NewLine + host.Message;
             }
+            host.Dispose();
 
             return returnString;
         }
