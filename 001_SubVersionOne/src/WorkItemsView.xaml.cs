@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
@@ -111,7 +112,19 @@ namespace SubVersionOne
 
             ViewModelLocator.MainStatic.IsBusy = true;
             statusMessage.Text = "Loading Stories...";
-            var stories = await VersionOneProxy.GetWorkItems();
+            List<SelectableItemViewModel> stories;
+            try
+            {
+                stories = await VersionOneProxy.GetWorkItems();
+            }
+            catch (Exception ex)
+            {
+                // A failed sign-in or fetch is shown and logged; the list stays as it was.
+                EventLogger.Error(ex);
+                ViewModelLocator.MainStatic.IsBusy = false;
+                statusMessage.Text = "Loading Stories failed: " + ex.Message;
+                return;
+            }
             // A new collection replaces Items instead of filling the old one. The list reaches it
             // through its Items binding.
             ViewModelLocator.MainStatic.Items = new ObservableCollection<SelectableItemViewModel>(stories);
