@@ -101,12 +101,15 @@ namespace VersionOneServer
             {
                 var query = (YamlMappingNode)document.RootNode;
                 var type = Scalar(query, "from");
+                // A token compares with a quoted value, or with a $name that "with" gives.
                 var tokens = Sequence(query, "filter")
-                    .SelectMany(f => Regex.Matches(((YamlScalarNode)f).Value, @"([\w.]+)='([^']*)'").Cast<Match>())
+                    .SelectMany(f => Regex.Matches(((YamlScalarNode)f).Value, @"([\w.]+)=(?:'([^']*)'|(\$\w+))").Cast<Match>())
+                    .Select(t => new { Path = t.Groups[1].Value, Value = t.Groups[3].Success
+                        ? Scalar((YamlMappingNode)query.Children[new YamlScalarNode("with")], t.Groups[3].Value) : t.Groups[2].Value })
                     .ToList();
                 answer.Add(new JArray(assets.Values
                     .Where(a => Type(a) == type)
-                    .Where(a => tokens.All(t => Follow(a, t.Groups[1].Value).Any(v => v is JValue && (string)v == t.Groups[2].Value)))
+                    .Where(a => tokens.All(t => Follow(a, t.Path).Any(v => v is JValue && (string)v == t.Value)))
                     .Select(a => Select(a, query))));
             }
             return answer.ToString();

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using SubVersionOne.Model;
 
 namespace SubVersionOne.Repository
@@ -9,13 +10,16 @@ namespace SubVersionOne.Repository
         #region Queries
 
         /// <summary>
-        /// Query templates have {0} and {1} filled by string.Format with the raw values passed in.
+        /// Query templates have {0} and {1} filled by string.Format: the raw values passed in, or
+        /// as quoted strings for the "with" values that the filters name.
         /// </summary>
         private const string MemberQuery =
 @"
 from: Member
 filter:
-  - Username='{0}'
+  - Username=$Username
+with:
+  $Username: {0}
 select:
   - Username
   - Name
@@ -41,7 +45,10 @@ select:
         - Number
  
 filter:
-    - Timebox.State.Code='{0}';Owners.Username='{1}'
+    - Timebox.State.Code=$Status;Owners.Username=$Owner
+with:
+    $Status: {0}
+    $Owner: {1}
 ";
 
         private const string StorySelectQuery =
@@ -106,7 +113,7 @@ select:
             // done.
             using (var client = new V1Client(UrlFactory.Query(settings), settings.Username, settings.Password))
             {
-                var res = client.Enumerate<Member>(string.Format(MemberQuery, username));
+                var res = client.Enumerate<Member>(string.Format(MemberQuery, JsonConvert.ToString(username)));
                 return res.FirstOrDefault();
             }
         }
@@ -116,7 +123,7 @@ select:
             using (var client = new V1Client(UrlFactory.Query(settings), settings.Username, settings.Password))
             {
                
-                var res = client.Enumerate<Story>(string.Format(StoryQuery, filter.Status, filter.Owner));
+                var res = client.Enumerate<Story>(string.Format(StoryQuery, JsonConvert.ToString(filter.Status), JsonConvert.ToString(filter.Owner)));
                 return res;
              
             }
