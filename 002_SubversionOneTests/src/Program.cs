@@ -39,7 +39,8 @@ namespace SubversionOne.Tests
                 // folder name produce the same key.
                 buf.AppendLine( "[HKEY_CURRENT_USER\\Software\\TortoiseSVN\\BugTraq Associations\\" + x.Parent.Name + "]" );
                 buf.AppendLine(@"""Provider""=""{E0803C52-C543-49A1-BBD8-195F87CB97C9}""");
-                buf.AppendLine( "\"WorkingCopy\"=\"" + x.Parent.FullName + "\"" );
+                // A registry file doubles each backslash in a string value.
+                buf.AppendLine( "\"WorkingCopy\"=\"" + x.Parent.FullName.Replace( "\\", "\\\\" ) + "\"" );
                 buf.AppendLine( "\"Parameters\"=\"\"" );
                 buf.AppendLine();
                 return true;
